@@ -1,0 +1,12 @@
+using System.Windows;
+
+namespace BirdHouse
+{
+    public partial class BigMessage : Window
+    {
+        public BigMessage()
+        {
+            InitializeComponent();
+        }
+    }
+}
