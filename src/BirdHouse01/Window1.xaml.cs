@@ -644,7 +644,7 @@ namespace BirdHouse
 
             SC.ss_command("t-space object \\wall1 align axes origin 0,0,0 x-axis 0,1,0 y-axis 0,0,-1");
 
-            double orig_wall_height = SC.xyz_distance(LowerRight, UpperRight) - SC.dcos(Bird[BirdType].ActualRoofAngle - Bird[BirdType].ActualWallAngle) * Bird[BirdType].WoodThickness - 1;
+            double orig_wall_height = SC.xyz_distance(this.LowerRight, UpperRight) - SC.dcos(Bird[BirdType].ActualRoofAngle - Bird[BirdType].ActualWallAngle) * Bird[BirdType].WoodThickness - 1;
 
             SS_XYZ where;
             where.x = 100;
@@ -706,7 +706,7 @@ namespace BirdHouse
             LowerRight = Top1;
             LowerRight.z += Bird[BirdType].ActualGable;
             SC.ss_command("goto root");
-            SC.ss_command("draw prism rectangle {0} {1} height {2} normal 0,0,-1 color white fill-color white name roof1", LowerRight.ToString(), LowerLeft.ToString(), Bird[BirdType].ActualFloorWidth + Bird[BirdType].ActualGable);
+            SC.ss_command("draw prism rectangle {0} {1} height {2} normal 0,0,-1 color white fill-color white name roof1", LowerRight.ToString(), LowerLeft.ToString(), Bird[BirdType].ActualFloorWidth + 2 * Bird[BirdType].ActualGable);
 
             SC.ss_command("t-space object \\roof1 align axes origin 0,0,0 x-axis 1,0,0 y-axis 0,0,-1");
             SC.ss_command("fix object \\roof1 base {0}", Top1.ToString());
