@@ -869,9 +869,9 @@ namespace BirdHouse
 
                 // locate the bottom layout parts
                 FloorAt.y = RoofAt.y = GetHeight("\\walls\\right") + space;
-                double WallHeight = GetHeight("\\roof\\right");
+                double RoofHeight = GetHeight("\\roof\\right");
                 double FloorHeight = GetHeight("\\floor\\floor");
-                FrontFaceAt.y = RearFaceAt.y = FloorAt.y + (WallHeight > FloorHeight ? WallHeight : FloorHeight) + space;
+                FrontFaceAt.y = RearFaceAt.y = FloorAt.y + (RoofHeight > FloorHeight ? RoofHeight : FloorHeight) + space;
 
 
                 // locate the faces
