@@ -1271,7 +1271,7 @@ namespace BirdHouse
             SS_XYZ Delta;
             SC.xyz_sub(NewLocation, Max, out Delta);
 
-            SC.ss_command("move object {0} delta {1}", Path, Delta, this.ToString());
+            SC.ss_command("move object {0} delta {1}", Path, Delta);
             return;
         }
 
