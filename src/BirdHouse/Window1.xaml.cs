@@ -565,14 +565,14 @@ namespace BirdHouse
             SC.ss_command("solid trim object \\floor block \\walls");
 
 
-            BLOCK_NODE WallBlock = SC.get_bos("\\") as BLOCK_NODE;
+            BLOCK_NODE RootBlock = SC.get_bos("\\") as BLOCK_NODE;
 
             BOS_NODE child;
 
             SS_XYZ min, max;
 
             // select the main panels
-            for (child = WallBlock.first_bos; child != null; child = child.next_bos)
+            for (child = RootBlock.first_bos; child != null; child = child.next_bos)
             {
                 SC.bos_extents(child, out min, out max);
 
@@ -672,9 +672,9 @@ namespace BirdHouse
             SC.ss_command("solid clip object \\wall# zx-plane point {0} point {1} color white", base_point.ToString(), clip_point.ToString());
             SC.ss_command("solid trim object \\wall# block \\roof");
 
-            BLOCK_NODE WallBlock = SC.get_bos("\\") as BLOCK_NODE;
+            BLOCK_NODE RootBlock = SC.get_bos("\\") as BLOCK_NODE;
             BOS_NODE child;
-            for (child = WallBlock.first_bos; child != null; child = child.next_bos)
+            for (child = RootBlock.first_bos; child != null; child = child.next_bos)
             {
                 if (child.name.StartsWith("wall") == true)
                 {
